@@ -17,7 +17,7 @@ public class AllModifier : AModifier
     {
         // The player and enemy bases are saved separately so Revert restores each one.
         m_basePlayerValue = SmartSingleton<Game>.Instance.baseMaxHP;
-        if (SmartSingleton<Game>.Instance.baseMaxHP - HPDifference < minimumHPAllowed)
+        if (SmartSingleton<Game>.Instance.baseMaxHP + HPDifference < minimumHPAllowed)
         {
             SmartSingleton<Game>.Instance.baseMaxHP = minimumHPAllowed;
         } else
@@ -26,7 +26,7 @@ public class AllModifier : AModifier
         }
 
         m_baseEnemyValue = SmartSingleton<Game>.Instance.baseMaxEnemyHP;
-        if (SmartSingleton<Game>.Instance.baseMaxEnemyHP - HPDifference < minimumHPAllowed)
+        if (SmartSingleton<Game>.Instance.baseMaxEnemyHP + HPDifference < minimumHPAllowed)
         {
             SmartSingleton<Game>.Instance.baseMaxEnemyHP = minimumHPAllowed;
         } else

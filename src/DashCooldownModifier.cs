@@ -16,7 +16,7 @@ public class DashCooldownModifier : AModifier
     {
         // Saved before any change so Revert restores it.
         m_baseValue = SmartSingleton<Game>.Instance.baseDashCooldown;
-        if (SmartSingleton<Game>.Instance.baseDashCooldown - CooldownDifference < minCooldownAllowed)
+        if (SmartSingleton<Game>.Instance.baseDashCooldown + CooldownDifference < minCooldownAllowed)
         {
             SmartSingleton<Game>.Instance.baseDashCooldown = m_baseValue;
         } else

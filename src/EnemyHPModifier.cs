@@ -17,7 +17,7 @@ public class EnemyHPModifier : AModifier
     {
         // Saved so Revert restores the base value.
         m_baseValue = SmartSingleton<Game>.Instance.baseMaxEnemyHP;
-        if (SmartSingleton<Game>.Instance.baseMaxEnemyHP - HPDifference < minimumHPAllowed)
+        if (SmartSingleton<Game>.Instance.baseMaxEnemyHP + HPDifference < minimumHPAllowed)
         {
             SmartSingleton<Game>.Instance.baseMaxEnemyHP = minimumHPAllowed;
         }

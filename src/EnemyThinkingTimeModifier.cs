@@ -16,7 +16,7 @@ public class EnemyThinkingTimeModifier : AModifier
     {
         // Saved before any change so Revert restores it.
         m_baseValue = SmartSingleton<Game>.Instance.enemyThinkingTime;
-        if (SmartSingleton<Game>.Instance.enemyThinkingTime - thinkingTimeDifference < minimumThinkingTimeAllowed)
+        if (SmartSingleton<Game>.Instance.enemyThinkingTime + thinkingTimeDifference < minimumThinkingTimeAllowed)
         {
             SmartSingleton<Game>.Instance.enemyThinkingTime = m_baseValue;
         }

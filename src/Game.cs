@@ -20,6 +20,7 @@ public partial class Game : MonoBehaviour
     /// Starts at -1 so the increment in FadeScreen makes the first level 0.
     /// </summary>
     int m_currentLevel = -1;
+    public static Game Instance => SmartSingleton<Game>.Instance;
     public int Score { get; private set; }
     public void AddScore(int score)
     {
@@ -209,6 +210,21 @@ public partial class Game : MonoBehaviour
         Player.SetActive(true);
     }
 
+
+    /// <summary>
+    /// Undoes what the last ChangeModifiers applied, the last applied first, so two modifiers of
+    /// one value end at the value before both. Before the first level no slot is filled.
+    /// </summary>
+    public void RevertModifiers()
+    {
+        for (int i = currentlyActiveModifiers.Length - 1; i >= 0; i--)
+        {
+            if (currentlyActiveModifiers[i] != null)
+            {
+                currentlyActiveModifiers[i].Revert();
+            }
+        }
+    }
 
     public void ChangeModifiers()
     {

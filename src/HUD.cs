@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public class HUD : MonoBehaviour
 {
+    public static HUD Instance => SmartSingleton<HUD>.Instance;
     public RectTransform hpb;
     public float maxHpWidth;
     public int maxHp;
