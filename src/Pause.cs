@@ -42,7 +42,9 @@ public class Pause : MonoBehaviour
     }
     public void ReturnToMainMenu()
     {
-        // Build index 0 in the scene list. Time.timeScale is not reset here.
+        // Build index 0 in the scene list. The time scale is restored first, as in UnpauseGame, so
+        // that the next game's fades and waits can run.
+        Time.timeScale = originalTimeScale;
         SceneManager.LoadScene(0);
     }
 }

@@ -59,6 +59,7 @@ namespace UnityEngine
 
         public void SetPositions(Vector3[] positions) => m_Positions = (Vector3[])positions.Clone();
         public Vector3 GetPosition(int index) => m_Positions[index];
+        public int positionCount => m_Positions.Length;
     }
 
     public class ParticleSystem : Component

@@ -1,6 +1,6 @@
 // Stand-in for Unity's 2D physics (Physics2D, Rigidbody2D, box, circle and composite colliders):
 // raycasts against a layer mask, bodies with velocity, drag, forces and MovePosition and no
-// gravity, a body pushed out of the colliders that have none, and OnCollisionEnter2D sent to both
+// gravity, bodies pushed out of what they overlap, and OnCollisionEnter2D sent to both
 // objects on the first step in which two colliders touch.
 using System;
 using System.Collections.Generic;
@@ -224,7 +224,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Moves the bodies, pushes a body out of a collider that has none, then sends
+        /// Moves the bodies, pushes them out of what they overlap (half each between two), then sends
         /// OnCollisionEnter2D for the pairs that touch now and did not in the last step.
         /// </summary>
         internal static void Simulate(float step)
@@ -257,12 +257,9 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (depth > 0 && (bodies[i] == null) != (bodies[j] == null))
-                    {
-                        var (body, push) = bodies[i] != null ? (bodies[i], normal) : (bodies[j], -normal);
-                        body.transform.position += (Vector3)(push * depth);
-                        body.velocity -= push * Mathf.Min(0, Vector2.Dot(body.velocity, push));
-                    }
+                    var share = bodies[j] == null ? 1 : bodies[i] == null ? 0 : 0.5f;
+                    Push(bodies[i], normal, depth * share);
+                    Push(bodies[j], -normal, depth * (1 - share));
                     touching.Add((a, b));
                     if (!s_Touching.Contains((a, b)))
                     {
@@ -275,6 +272,15 @@ namespace UnityEngine
             {
                 SendCollision(a.gameObject, b);
                 SendCollision(b.gameObject, a);
+            }
+        }
+
+        static void Push(Rigidbody2D body, Vector2 normal, float depth)
+        {
+            if (depth > 0)
+            {
+                body.transform.position += (Vector3)(normal * depth);
+                body.velocity -= normal * Mathf.Min(0, Vector2.Dot(body.velocity, normal));
             }
         }
 
