@@ -64,7 +64,7 @@ namespace Example
             prefabs.SetActive(false);
             var defaultWeapon = Asset<WeaponSettings>(new { bulletsPerBurst = 3, burstsPerShot = 2, burstDelay = 0.25f, fireDelay = 0.6f, spreadAngle = 30f, audioClip = Clip("shot"), shakeForce = 0.1f });
             var automatic = Asset<WeaponSettings>(new { bulletsPerBurst = 1, burstsPerShot = 1, burstDelay = 0.1f, fireDelay = 0.2f, spreadAngle = 10f, audioClip = Clip("shot"), shakeForce = 0.05f });
-            var playerBullets = Asset<BulletSettings>(new { bulletSpeed = 0.02f, damage = 1 });
+            var playerBullets = Asset<BulletSettings>(new { bulletSpeed = 0.02f, damage = 2 });
             var enemy = MakeEnemy(prefabs, new[]
             {
                 MakePickup<BulletTIme>(prefabs, new { timeToLive = 3f }),
@@ -118,20 +118,20 @@ namespace Example
                 TypesOfBullets = playerBullets,
                 Modifiers = new AModifier[]
                 {
-                    Asset<PlayerAccelerationModifier>(new { type = Mod.HigherPlayerMovementSpeed, AccelerationDifference = 5f }),
-                    Asset<EnemyAccelerationModifier>(new { type = Mod.LowerEnemyMovementSpeed, AccelerationDifference = -4f }),
-                    Asset<AllAccelerationModifier>(new { type = Mod.HigherAllMovementSpeed, AccelerationDifference = 3f }),
-                    Asset<PlayerHPModifier>(new { type = Mod.LowerPlayerHealth, HPDifference = -30 }),
-                    Asset<EnemyHPModifier>(new { type = Mod.HigherEnemyHealth, HPDifference = 50 }),
-                    Asset<AllModifier>(new { type = Mod.HigherAllHealth, HPDifference = 25 }),
-                    Asset<PlayerBulletSpeedModifier>(new { type = Mod.HigherPlayerBulletSpeed, bulletSpeedDifference = 1.5f }),
-                    Asset<EnemyBulletSpeedModifier>(new { type = Mod.LowerEnemyBulletSpeed, bulletSpeedDifference = 0.6f }),
-                    Asset<AllBulletSpeedModifier>(new { type = Mod.HigherAllBulletSpeed, bulletSpeedDifference = 1.3f }),
+                    Asset<PlayerAccelerationModifier>(new { type = Mod.HigherPlayerMovementSpeed, AccelerationDifference = 3f }),
+                    Asset<EnemyAccelerationModifier>(new { type = Mod.LowerEnemyMovementSpeed, AccelerationDifference = -2f }),
+                    Asset<AllAccelerationModifier>(new { type = Mod.HigherAllMovementSpeed, AccelerationDifference = 2f }),
+                    Asset<PlayerHPModifier>(new { type = Mod.LowerPlayerHealth, HPDifference = -20 }),
+                    Asset<EnemyHPModifier>(new { type = Mod.HigherEnemyHealth, HPDifference = 20 }),
+                    Asset<AllModifier>(new { type = Mod.HigherAllHealth, HPDifference = 10 }),
+                    Asset<PlayerBulletSpeedModifier>(new { type = Mod.HigherPlayerBulletSpeed, bulletSpeedDifference = 1.2f }),
+                    Asset<EnemyBulletSpeedModifier>(new { type = Mod.LowerEnemyBulletSpeed, bulletSpeedDifference = 0.8f }),
+                    Asset<AllBulletSpeedModifier>(new { type = Mod.HigherAllBulletSpeed, bulletSpeedDifference = 1.1f }),
                     Asset<DarknessModifier>(new { type = Mod.LightsOut }),
-                    Asset<DashCooldownModifier>(new { type = Mod.LowerDashCooldown, CooldownDifference = -1.5f }),
-                    Asset<PlayerBulletDamageModifier>(new { type = Mod.LowerPlayerDamage, bulletDifference = 0.5f }),
-                    Asset<EnemyBulletDamageModifier>(new { type = Mod.HigherEnemyDamage, bulletDifference = 1.5f }),
-                    Asset<AllBulletDamageModifier>(new { type = Mod.HigherAllDamage, bulletDifference = 1.5f }),
+                    Asset<DashCooldownModifier>(new { type = Mod.LowerDashCooldown, CooldownDifference = -1f }),
+                    Asset<PlayerBulletDamageModifier>(new { type = Mod.LowerPlayerDamage, bulletDifference = 0.8f }),
+                    Asset<EnemyBulletDamageModifier>(new { type = Mod.HigherEnemyDamage, bulletDifference = 1.2f }),
+                    Asset<AllBulletDamageModifier>(new { type = Mod.HigherAllDamage, bulletDifference = 1.1f }),
                     Asset<EnemyThinkingTimeModifier>(new { type = Mod.HigherEnemyThinkingTime, thinkingTimeDifference = 0.05f, minimumThinkingTimeAllowed = 0.05f }),
                 },
                 SpawningAreas = new[] { new Rect(-9, 2, 4, 3), new Rect(5, 2, 4, 3) },
@@ -201,7 +201,7 @@ namespace Example
             var death = Make("EnemyDeath", prefabs, 0, 0, typeof(SpriteRenderer), typeof(TimedDeath));
             Set(death.GetComponent<TimedDeath>(), new { lifespan = 0.5f });
             Set(enemy.GetComponent<CircleCollider2D>(), new { radius = 0.4f });
-            Set(enemy.GetComponent<EnemyControl>(), new { deathAnim = death, drops, dropProbab = 0.5f });
+            Set(enemy.GetComponent<EnemyControl>(), new { deathAnim = death, drops, dropProbab = 1f });
             Set(enemy.GetComponent<EnemyMovement>(), new { blockingLayers = (LayerMask)LayerMask.GetMask("Wall", "Player"), shootingDistance = 7f });
             Set(enemy.GetComponent<Weapon>(), new
             {
