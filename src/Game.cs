@@ -212,8 +212,9 @@ public partial class Game : MonoBehaviour
 
 
     /// <summary>
-    /// Undoes what the last ChangeModifiers applied, the last applied first, so two modifiers of
-    /// one value end at the value before both. Before the first level no slot is filled.
+    /// Undoes what the last ChangeModifiers applied, the last applied first, so two different
+    /// modifiers of one value end at the value before both. Before the first level no slot is
+    /// filled.
     /// </summary>
     public void RevertModifiers()
     {

@@ -237,7 +237,7 @@ public class CombatJobTests
         var up = bullet.transform.up;
         DropOnPlayer<BlankPickUp>(2);
         Assert.True(bullet.transform.up == -up);
-        Assert.Equal(("Bullet", 8, Game.Instance.bulletColor), (bullet.tag, bullet.gameObject.layer, bullet.GetComponent<SpriteRenderer>().color));
+        Assert.Equal(("Bullet", 8, Game.Instance.bulletColor), (bullet.gameObject.tag, bullet.gameObject.layer, bullet.GetComponent<SpriteRenderer>().color));
     }
 
     [Fact]

@@ -122,7 +122,7 @@ public class RuleTests
         Assert.Equal(new Vector3(1, 2, 3), MathUtil.Lerp(Vector3.zero, new Vector3(2, 4, 6), 0.5f));
         Assert.Equal(new[] { 0f, 0.5f, 1f }, new[] { 0f, 0.5f, 1f }.Select(MathUtil.SmoothStep));
         Assert.Equal(0.156f, MathUtil.SmoothStep(0.25f), 3);
-        Assert.True(MathUtil.OrientationToVector(Mathf.PI / 2) == Vector2.up);
+        Assert.True(MathUtil.OrientationToVector((float)Math.PI / 2) == Vector2.up);
         UnityEngine.Random.InitState(1);
         var samples = Enumerable.Range(0, 1000).Select(_ => MathUtil.RandomBinomial()).ToArray();
         Assert.All(samples, sample => Assert.InRange(sample, -1, 1));

@@ -74,7 +74,7 @@ public class SceneJobTests
     {
         Play.Level();
         var status = Play.Then("1 @0,-5");
-        Assert.True(Game.Instance.Player.transform.up == Vector3.down);
+        Assert.True(Game.Instance.Player.transform.up == -Vector3.up);
         Assert.Equal((0, -6), (status.Number("laser"), status.Number("laser", 1)));
     }
 

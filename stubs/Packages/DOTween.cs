@@ -12,7 +12,7 @@ namespace DG.Tweening
 
     public enum ShakeRandomnessMode
     {
-        Full, Harmonic
+        Full
     }
 
     public class Tween

@@ -39,11 +39,13 @@ namespace UnityEngine
         public GameObject gameObject => collider.gameObject;
     }
 
+    /// <summary>
+    /// A body of mass 1.
+    /// </summary>
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float drag;
-        public float mass = 1;
         internal Vector2 m_Force;
         internal Vector2? m_MoveTarget;
 
@@ -69,7 +71,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
     }
 
     /// <summary>
@@ -237,7 +239,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    body.velocity = (body.velocity + body.m_Force / body.mass * step) / (1 + body.drag * step);
+                    body.velocity = (body.velocity + body.m_Force * step) / (1 + body.drag * step);
                     body.transform.position += (Vector3)(body.velocity * step);
                 }
                 body.m_Force = Vector2.zero;
