@@ -132,13 +132,14 @@ public class SceneJobTests
         var walls = Object.FindObjectOfType<CompositeCollider2D>();
         walls.GetComponent<TilemapShadowCaster2D>().Awake();
         var casters = walls.GetComponentsInChildren<ShadowCaster2D>();
+        var shapePath = typeof(ShadowCaster2D).GetField("m_ShapePath", BindingFlags.NonPublic | BindingFlags.Instance);
         Assert.Equal(4, walls.pathCount);
         Assert.Equal(walls.pathCount, casters.Length);
         for (int i = 0; i < casters.Length; i++)
         {
             var path = new List<Vector2>();
             walls.GetPath(i, path);
-            Assert.Equal(path.Select(p => (Vector3)p), casters[i].shapePath);
+            Assert.Equal(path.Select(p => (Vector3)p), (Vector3[])shapePath.GetValue(casters[i]));
             Assert.True(casters[i].selfShadows);
         }
     }

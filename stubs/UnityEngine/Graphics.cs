@@ -92,8 +92,6 @@ namespace UnityEngine.Rendering.Universal
 #pragma warning restore 0169, 0649
         public bool selfShadows;
 
-        public Vector3[] shapePath => m_ShapePath;
-
         /// <summary>
         /// URP rebuilds the shadow mesh here when the path hash changed; nothing is drawn here.
         /// </summary>
