@@ -105,8 +105,9 @@ public class SceneJobTests
         Play.Level();
         Assert.Equal(("1.00", "0.00"), (Play.Then("10 Escape").Field("pause"), Play.Then("1").Field("timescale")));
         Assert.Equal("1.00", Play.Then("click Resume").Field("timescale"));
-        Assert.Equal("0", Play.Then("10 Escape", "click Menu").Field("scene"));
-        var status = Play.Then("1", "click Play", "100");
+        var status = Play.Then("10 Escape", "click Menu");
+        Assert.Equal(("0", "off", "1.00", "0.50", "0.00(off)"), (status.Field("scene"), status.Field("options"), status.Field("Master"), status.Field("Music"), status.Field("Effects")));
+        status = Play.Then("1", "click Play", "100");
         Assert.Equal(("1", "10"), (status.Field("scene"), status.Field("obstacles")));
     }
 
