@@ -17,6 +17,11 @@ public partial class Game : MonoBehaviour
     public bool LevelStarted = false;
 
     /// <summary>
+    /// Set from the start of a transition until its level starts, so Update starts only one.
+    /// </summary>
+    bool m_Transitioning;
+
+    /// <summary>
     /// Starts at -1 so the increment in FadeScreen makes the first level 0.
     /// </summary>
     int m_currentLevel = -1;
@@ -151,7 +156,7 @@ public partial class Game : MonoBehaviour
             }
         }
 
-        if (LevelComplete())
+        if (LevelComplete() && !m_Transitioning)
         {
             TransitionToNextLevel(fadeInTime);
         }
@@ -159,6 +164,7 @@ public partial class Game : MonoBehaviour
 
     public void TransitionToNextLevel(float fadeOut)
     {
+        m_Transitioning = true;
         // The reset runs at half the delay, while the screen is covered. With 2 s it happens at 1
         // s and play resumes at 2 s.
         StartCoroutine(FadeScreen(fadeOut / 2.0f));
@@ -174,6 +180,7 @@ public partial class Game : MonoBehaviour
         yield return new WaitForSeconds(delay);
 
         LevelStarted = true;
+        m_Transitioning = false;
 
         GetComponent<AudioSource>().loop = true;
         GetComponent<AudioSource>().clip = AudioClipList[Random.Range(0, AudioClipList.Count)];

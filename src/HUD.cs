@@ -132,12 +132,12 @@ public class HUD : MonoBehaviour
         // relies on the enum values running 0..n-1 with no gaps. A new enum member needs its own
         // assignment below, or its icon stays null.
         modMap = new Sprite[System.Enum.GetNames(typeof(LevelModifiers)).Length];
-        modMap[(int)LevelModifiers.LowerPlayerMovementSpeed] = higherPlayerMovementSpeed;
-        modMap[(int)LevelModifiers.HigherPlayerMovementSpeed] = lowerPlayerMovementSpeed;
-        modMap[(int)LevelModifiers.LowerEnemyMovementSpeed] = higherEnemyMovementSpeed;
-        modMap[(int)LevelModifiers.HigherEnemyMovementSpeed] = lowerEnemyMovementSpeed;
-        modMap[(int)LevelModifiers.LowerAllMovementSpeed] = higherAllMovementSpeed;
-        modMap[(int)LevelModifiers.HigherAllMovementSpeed] = lowerAllMovementSpeed;
+        modMap[(int)LevelModifiers.LowerPlayerMovementSpeed] = lowerPlayerMovementSpeed;
+        modMap[(int)LevelModifiers.HigherPlayerMovementSpeed] = higherPlayerMovementSpeed;
+        modMap[(int)LevelModifiers.LowerEnemyMovementSpeed] = lowerEnemyMovementSpeed;
+        modMap[(int)LevelModifiers.HigherEnemyMovementSpeed] = higherEnemyMovementSpeed;
+        modMap[(int)LevelModifiers.LowerAllMovementSpeed] = lowerAllMovementSpeed;
+        modMap[(int)LevelModifiers.HigherAllMovementSpeed] = higherAllMovementSpeed;
         modMap[(int)LevelModifiers.HigherEnemyHealth] = higherEnemyHealth;
         modMap[(int)LevelModifiers.LowerEnemyHealth] = lowerEnemyHealth;
         modMap[(int)LevelModifiers.HigherPlayerHealth] = higherPlayerHealth;

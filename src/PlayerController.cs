@@ -114,8 +114,9 @@ public class PlayerController : MonoBehaviour
             Vector3 target;
             if (hit.collider != null)
             {
-                // Stops 0.5 units before the hit point instead of on the collider.
-                target = transform.position + _last_direction * (hit.distance - .5f);
+                // Stops 0.5 units before the hit point instead of on the collider; closer than that,
+                // the player stays where it is.
+                target = transform.position + _last_direction * Mathf.Max(hit.distance - .5f, 0f);
             }
             else
             {

@@ -43,14 +43,19 @@ public class SceneJobTests
         Assert.Equal(("none,none,none,none", "0"), (status.Field("mods"), status.Field("obstacles")));
         Assert.True(status.Number("player", 1) > 0);
         Game.Instance.Player.GetComponent<Weapon>().currentSettings = null;
-        status = Play.Then("15");
+        status = Play.Then("9");
+        for (int i = 0; i < 10 && status.Field("obstacles") == "0"; i++)
+        {
+            status = Play.Then("1");
+        }
         Assert.Equal(("0.00,-3.00", "10"), (status.Field("player"), status.Field("obstacles")));
         Assert.DoesNotContain("none", status.Field("mods"));
         Assert.True(Game.Instance.Player.transform.up == Vector3.up);
         Assert.Equal(Game.Instance.baseMaxHP, Player.Health);
         Assert.Same(Game.Instance.defaultWeapon, Game.Instance.Player.GetComponent<Weapon>().currentSettings);
         status = Play.Then("150");
-        Assert.Equal("0.00", status.Field("loading"));
+        var level = typeof(Game).GetField("m_currentLevel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.Instance);
+        Assert.Equal(("0.00", 0), (status.Field("loading"), level));
         Assert.True(Game.Instance.GetComponent<AudioSource>().isPlaying);
         Assert.StartsWith("2:", status.Field("enemies"));
     }
@@ -88,6 +93,8 @@ public class SceneJobTests
         Assert.True(status.Number("dash") < 0.5f);
         Assert.Equal(x + 5, Play.Then("1 Space", "10").Number("player"), 1);
         Assert.Equal("1.00", Play.Then("150").Field("dash"));
+        var y = Play.Then("60 S", "5").Number("player", 1);
+        Assert.Equal(y, Play.Then("1 Space", "10").Number("player", 1));
     }
 
     [Fact]
@@ -152,7 +159,7 @@ public class SceneJobTests
         new GameObject("Check", typeof(healthbartest));
         var status = Play.Then("60");
         Assert.InRange(status.Number("hp"), 50f / Game.Instance.baseMaxHP - 0.01f, 50f / Game.Instance.baseMaxHP + 0.1f);
-        Assert.Equal("higherPlayerBulletSpeed,higherEnemyHealth,lowerPlayerBulletSpeed,lowerEnemyMovementSpeed", status.Field("mods"));
+        Assert.Equal("higherPlayerBulletSpeed,higherEnemyHealth,lowerPlayerBulletSpeed,higherEnemyMovementSpeed", status.Field("mods"));
         Assert.True(status.Number("dash") < 0.2f && status.Number("score") > 50);
     }
 
