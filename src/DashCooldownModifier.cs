@@ -18,7 +18,7 @@ public class DashCooldownModifier : AModifier
         m_baseValue = SmartSingleton<Game>.Instance.baseDashCooldown;
         if (SmartSingleton<Game>.Instance.baseDashCooldown + CooldownDifference < minCooldownAllowed)
         {
-            SmartSingleton<Game>.Instance.baseDashCooldown = minCooldownAllowed;
+            SmartSingleton<Game>.Instance.baseDashCooldown = m_baseValue;
         } else
         {
             SmartSingleton<Game>.Instance.baseDashCooldown += CooldownDifference;

@@ -40,7 +40,7 @@ public class RuleTests
     [InlineData(typeof(PlayerHPModifier), "HPDifference", 80, "baseMaxHP=180", -90, "baseMaxHP=25")]
     [InlineData(typeof(EnemyHPModifier), "HPDifference", 80, "baseMaxEnemyHP=180", -90, "baseMaxEnemyHP=25")]
     [InlineData(typeof(AllModifier), "HPDifference", 80, "baseMaxHP=180,baseMaxEnemyHP=180", -90, "baseMaxHP=25,baseMaxEnemyHP=25")]
-    [InlineData(typeof(DashCooldownModifier), "CooldownDifference", 1, "baseDashCooldown=4", -2.8, "baseDashCooldown=0.5")]
+    [InlineData(typeof(DashCooldownModifier), "CooldownDifference", 1, "baseDashCooldown=4", -2.8, "baseDashCooldown=3")]
     [InlineData(typeof(EnemyThinkingTimeModifier), "thinkingTimeDifference", 1, "enemyThinkingTime=1.1", 0.5, "enemyThinkingTime=0.1")]
     [InlineData(typeof(PlayerBulletSpeedModifier), "bulletSpeedDifference", 2, "playerBulletSpeed=50", 0.001, "playerBulletSpeed=0.1")]
     [InlineData(typeof(EnemyBulletSpeedModifier), "bulletSpeedDifference", 2, "enemyBulletSpeed=40", 0.001, "enemyBulletSpeed=0.1")]
